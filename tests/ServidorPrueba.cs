@@ -24,6 +24,7 @@ namespace KNmRcuenBD.Tests
 
         public void Iniciar()
         {
+            lock (g_Lineas) g_Lineas.Clear();
             var vInfo = new ProcessStartInfo("mono", "AppServer.exe " + g_Puerto)
             {
                 UseShellExecute = false,
