@@ -47,11 +47,6 @@ namespace AppServer
             return vArreglo == null ? Convert.ToString(pValor) : "[" + string.Join(", ", vArreglo.Select(Valor)) + "]";
         }
 
-        private static int Cantidad(object[] pArreglo)
-        {
-            return pArreglo == null ? 0 : pArreglo.Length;
-        }
-
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
             OwnerData = Recibir("AS_ApplyUpdates", ProviderName, Delta, MaxErrors, OwnerData);
@@ -62,7 +57,7 @@ namespace AppServer
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object[] Params, ref object OwnerData)
         {
             var vTexto = Recibir("AS_GetRecords", ProviderName, Count, Options, CommandText, Params, OwnerData);
-            RecsOut = Cantidad(Params);
+            RecsOut = Params.Length;
             Params = new object[1] { vTexto };
             OwnerData = vTexto;
             return vTexto;
@@ -115,7 +110,7 @@ namespace AppServer
         public int Generic(object[] pDataIN, out object[] pDataOUT)
         {
             pDataOUT = new object[1] { Recibir("Generic", pDataIN) };
-            return Cantidad(pDataIN);
+            return pDataIN.Length;
         }
 
         public DateTime BuscarFechaServidor()
@@ -137,7 +132,7 @@ namespace AppServer
         public int GenerarRMT(object[] pDataIN)
         {
             Recibir("GenerarRMT", pDataIN);
-            return Cantidad(pDataIN);
+            return pDataIN.Length;
         }
 
         public void AsignaEmpresa(object[] pDataIN)
@@ -150,7 +145,7 @@ namespace AppServer
         {
             pDataOUT = new object[1] { Recibir("EjecutarSQL", pDataIN) };
             pStError = "";
-            return Cantidad(pDataIN);
+            return pDataIN.Length;
         }
     }
 }
