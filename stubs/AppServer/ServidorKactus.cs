@@ -39,9 +39,13 @@ namespace AppServer
 
         private static string Valor(object pValor)
         {
-            if (pValor == null || pValor is string)
+            if (pValor == null)
             {
-                return pValor == null ? "null" : "'" + pValor + "'";
+                return "null";
+            }
+            if (pValor is string)
+            {
+                return "'" + pValor + "'";
             }
             var vArreglo = pValor as object[];
             return vArreglo == null ? Convert.ToString(pValor) : "[" + string.Join(", ", vArreglo.Select(Valor)) + "]";
