@@ -73,15 +73,10 @@ namespace KNmRcuenBD
                 }
                 return obj1;
             }
-            catch (TimeoutException )
+            catch (TimeoutException Exception)
             {
                 InicializaServer();
-                object obj1 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (obj1 == null)
-                {
-                    return DBNull.Value;
-                }
-                return obj1;
+                throw new COMException("" + Exception.GetType().FullName + Message);
             }   
             catch (Exception Exception)
             {
@@ -489,14 +484,10 @@ namespace KNmRcuenBD
                 pDataOUT = vDataOUT;
                 return vResult;
             }
-            catch (TimeoutException )
+            catch (TimeoutException x)
             {
                 InicializaServer();
-                object[] vDataIN = ((object[])pDataIN);
-                object[] vDataOUT;
-                var vResult = com.EjecutarSQL(vDataIN, out vDataOUT, out pStError);
-                pDataOUT = vDataOUT;
-                return vResult;
+                throw new COMException(x.GetType().FullName + "  " + Message);
             }
             catch (Exception Exception)
             {

@@ -78,6 +78,10 @@ namespace KNmRcuenBD.Tests
             vKNmRcuen.AS_Execute("prov", "cmd", ref vParams, ref vOwnerData);
             Assert.Equal("AS_Execute usuario=pepe empresa=: 'prov', 'cmd', 'p', 'o'", vParams);
             Assert.Equal(vParams, vOwnerData);
+            g_Servidor.Pausar(vKNmRcuen);
+            Assert.Throws<COMException>(() => vKNmRcuen.AS_ApplyUpdates("prov", "demorado", 5, out vErrorCount, ref vOwnerData));
+            Assert.True(g_Servidor.Recibio("AS_ApplyUpdates('prov', 'demorado'"));
+            Assert.Equal(1, g_Servidor.Contar("AS_ApplyUpdates('prov', 'demorado'"));
             vKNmRcuen.Dispose();
         }
 
@@ -144,6 +148,10 @@ namespace KNmRcuenBD.Tests
             Assert.Equal(1, vKNmRcuen.EjecutarSQL(new object[1] { "select 1" }, out vDataOUT, out vStError));
             Assert.Equal(new object[1] { "EjecutarSQL usuario=pepe empresa=: 'select 1'" }, vDataOUT);
             Assert.Equal("", vStError);
+            g_Servidor.Pausar(vKNmRcuen);
+            Assert.Throws<COMException>(() => vKNmRcuen.EjecutarSQL(new object[1] { "demorado" }, out vDataOUT, out vStError));
+            Assert.True(g_Servidor.Recibio("EjecutarSQL('demorado')"));
+            Assert.Equal(1, g_Servidor.Contar("EjecutarSQL('demorado')"));
             vKNmRcuen.Dispose();
         }
 

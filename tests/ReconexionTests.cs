@@ -22,6 +22,8 @@ namespace KNmRcuenBD.Tests
                 vServidor.Iniciar();
                 object vDataOUT;
                 string vStError;
+                // Mono reports the lost connection as a TimeoutException: the session is rebuilt, the command is not sent again
+                Assert.Throws<COMException>(() => vKNmRcuen.EjecutarSQL(new object[1] { "select" }, out vDataOUT, out vStError));
                 Assert.Equal(1, vKNmRcuen.EjecutarSQL(new object[1] { "select" }, out vDataOUT, out vStError));
                 Assert.StartsWith("EjecutarSQL usuario=pepe", (string)((object[])vDataOUT)[0]);
                 vServidor.Detener();

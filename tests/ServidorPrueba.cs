@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.ServiceModel;
 using System.Threading;
 namespace KNmRcuenBD.Tests
 {
@@ -56,6 +58,25 @@ namespace KNmRcuenBD.Tests
                 Thread.Sleep(100);
             }
             return false;
+        }
+
+        public int Contar(string pStLinea)
+        {
+            lock (g_Lineas) return g_Lineas.FindAll(l => l.StartsWith(pStLinea)).Count;
+        }
+
+        // Stops the server for 3 s; the next call of pKNmRcuen times out after 1 s and the server runs it when it resumes.
+        public void Pausar(KNmRcuen pKNmRcuen)
+        {
+            var vCanal = (IContextChannel)typeof(KNmRcuen).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pKNmRcuen);
+            vCanal.OperationTimeout = TimeSpan.FromSeconds(1);
+            var vId = g_Proceso.Id;
+            Process.Start("kill", "-STOP " + vId).WaitForExit();
+            new Thread(() =>
+            {
+                Thread.Sleep(3000);
+                Process.Start("kill", "-CONT " + vId).WaitForExit();
+            }) { IsBackground = true }.Start();
         }
 
         public KNmRcuen Conectar(string pStUsuario)
