@@ -4,6 +4,7 @@
 using System;
 using System.Linq;
 using System.ServiceModel;
+using System.ServiceModel.Description;
 using KNmRcuenBD.ServiceReference;
 namespace AppServer
 {
@@ -18,6 +19,7 @@ namespace AppServer
             var vHost = new ServiceHost(typeof(ServidorKactus));
             var vDireccion = "net.tcp://localhost:" + args[0] + "/KNmRcuenWCF";
             vHost.AddServiceEndpoint(typeof(IDataBridgeService), new NetTcpBinding(SecurityMode.None), vDireccion);
+            vHost.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentSessions = 100, MaxConcurrentCalls = 100 });
             vHost.Open();
             Console.WriteLine("Escuchando en " + vDireccion);
             while (Console.ReadLine() != null)
