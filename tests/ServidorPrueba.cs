@@ -51,10 +51,7 @@ namespace KNmRcuenBD.Tests
         {
             for (var i = 0; i < 100; i++)
             {
-                lock (g_Lineas)
-                {
-                    if (g_Lineas.Exists(l => l.StartsWith(pStLinea))) return true;
-                }
+                if (Contar(pStLinea) > 0) return true;
                 Thread.Sleep(100);
             }
             return false;
