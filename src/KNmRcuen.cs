@@ -16,8 +16,8 @@ namespace KNmRcuenBD
         private Object g_data_in;
         private Object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_Servidor;
+        private string g_Puerto;
         
         public KNmRcuen()
         {
@@ -26,19 +26,19 @@ namespace KNmRcuenBD
         
          private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_Servidor, g_Puerto);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
             }
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStServidor, string pStPuerto)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_Servidor = pStServidor;
+            g_Puerto = pStPuerto;
 
-            var manager = new ServiceWrapper<IDataBridgeService>(valueA, valueB);
+            var manager = new ServiceWrapper<IDataBridgeService>(pStServidor, pStPuerto);
             com = manager.Channel;
        }
 

@@ -5,10 +5,10 @@ namespace KactusDiscovery
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string pStServidor, string pStPuerto)
         {
             var vBinding = new NetTcpBinding(SecurityMode.None);
-            var vAddress = new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/KNmRcuenWCF");
+            var vAddress = new EndpointAddress("net.tcp://" + pStServidor + ":" + pStPuerto + "/KNmRcuenWCF");
             Channel = new ChannelFactory<T>(vBinding, vAddress).CreateChannel();
         }
     }
