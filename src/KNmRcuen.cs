@@ -94,18 +94,18 @@ namespace KNmRcuenBD
             {
                 Params = "";
             }
-            object[] pInterface;
+            object[] vParams;
             if (Params is object[] && !(Params is DBNull))
             {
-                pInterface = ((object[])Params);
+                vParams = ((object[])Params);
             }
             else
             {
-                pInterface = new object[1] { Params};
+                vParams = new object[1] { Params};
             }
             try
             {
-                object obj = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pInterface, ref OwnerData);
+                object obj = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vParams, ref OwnerData);
                 Params = "";
                 return obj;
             }
@@ -116,14 +116,14 @@ namespace KNmRcuenBD
             catch (CommunicationException)
 			{
                 InicializaServer();
-                object obj1 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pInterface, ref OwnerData);
+                object obj1 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vParams, ref OwnerData);
                 Params = "";
                 return obj1;
 			}
             catch (TimeoutException)
             {
                 InicializaServer();
-                object obj1 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pInterface, ref OwnerData);
+                object obj1 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vParams, ref OwnerData);
                 Params = "";
                 return obj1;
             }
@@ -135,18 +135,18 @@ namespace KNmRcuenBD
 
         public Object AS_DataRequest(string ProviderName, Object Data)
         {
-            object[] pInterface;
+            object[] vDataIN;
             if (!(Data is DBNull))
             {
-                pInterface = ((object[])Data);
+                vDataIN = ((object[])Data);
             }
             else
             {
-                pInterface = new object[1] { "" };
+                vDataIN = new object[1] { "" };
             }
             try
             {
-                    return com.AS_DataRequest(ProviderName, pInterface);
+                    return com.AS_DataRequest(ProviderName, vDataIN);
             }
             catch (FaultException Exception)
             {
@@ -155,7 +155,7 @@ namespace KNmRcuenBD
             catch (CommunicationException )
             {
                 InicializaServer();
-                return com.AS_DataRequest(ProviderName, pInterface);
+                return com.AS_DataRequest(ProviderName, vDataIN);
             }
             catch (TimeoutException Exception)
             {
