@@ -76,7 +76,7 @@ namespace KNmRcuenBD
             catch (TimeoutException Exception)
             {
                 InicializaServer();
-                throw new COMException("" + Exception.GetType().FullName + Message);
+                throw new COMException("" + Exception.GetType().FullName + g_MensajeInactividad);
             }   
             catch (Exception Exception)
             {
@@ -159,7 +159,7 @@ namespace KNmRcuenBD
             }
             catch (TimeoutException Exception)
             {
-                throw new COMException("" + Exception.GetType().FullName + Message);
+                throw new COMException("" + Exception.GetType().FullName + g_MensajeInactividad);
             }
             catch (Exception Exception)
             {
@@ -184,7 +184,7 @@ namespace KNmRcuenBD
             }
             catch (TimeoutException Exception)
             {
-                throw new COMException("" + Exception.GetType().FullName + Message);
+                throw new COMException("" + Exception.GetType().FullName + g_MensajeInactividad);
             }
             catch (Exception Exception)
             {
@@ -209,7 +209,7 @@ namespace KNmRcuenBD
             }
             catch (TimeoutException Exception)
             {
-                throw new COMException("" + Exception.GetType().FullName + Message);
+                throw new COMException("" + Exception.GetType().FullName + g_MensajeInactividad);
             }
             catch (Exception Exception)
             {
@@ -234,7 +234,7 @@ namespace KNmRcuenBD
             }
             catch (TimeoutException Exception)
             {
-                throw new COMException("" + Exception.GetType().FullName + Message);
+                throw new COMException("" + Exception.GetType().FullName + g_MensajeInactividad);
             }
             catch (Exception Exception)
             {
@@ -258,7 +258,7 @@ namespace KNmRcuenBD
             }
             catch (TimeoutException Exception)
             {
-                throw new COMException("" + Exception.GetType().FullName + Message);
+                throw new COMException("" + Exception.GetType().FullName + g_MensajeInactividad);
             }
             catch (Exception Exception)
             {
@@ -323,11 +323,11 @@ namespace KNmRcuenBD
             }
             catch (CommunicationException x)
             {
-                throw new COMException(x.GetType().FullName + Message);
+                throw new COMException(x.GetType().FullName + g_MensajeInactividad);
             }
             catch (TimeoutException x)
             {
-                throw new COMException(x.GetType().FullName + Message);
+                throw new COMException(x.GetType().FullName + g_MensajeInactividad);
             }
             catch (Exception Exception)
             {
@@ -347,11 +347,11 @@ namespace KNmRcuenBD
             }
             catch (CommunicationException x)
             {
-                throw new COMException(x.GetType().FullName + "  " + Message);
+                throw new COMException(x.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (TimeoutException x)
             {
-                throw new COMException(x.GetType().FullName + "  " + Message);
+                throw new COMException(x.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (Exception Exception)
             {
@@ -371,11 +371,11 @@ namespace KNmRcuenBD
             }
             catch (CommunicationException x)
             {
-                throw new COMException(x.GetType().FullName + "  " + Message);
+                throw new COMException(x.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (TimeoutException x)
             {
-                throw new COMException(x.GetType().FullName + "  " + Message);
+                throw new COMException(x.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (Exception Exception)
             {
@@ -398,11 +398,11 @@ namespace KNmRcuenBD
             }
             catch (CommunicationException x)
             {
-                throw new COMException(x.GetType().FullName + "  " + Message);
+                throw new COMException(x.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (TimeoutException x)
             {
-                throw new COMException(x.GetType().FullName + "  " + Message);
+                throw new COMException(x.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (Exception Exception)
             {
@@ -424,11 +424,11 @@ namespace KNmRcuenBD
             }
             catch (CommunicationException x)
             {
-                throw new COMException(x.GetType().FullName + "  " + Message);
+                throw new COMException(x.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (TimeoutException x)
             {
-                throw new COMException(x.GetType().FullName + "  " + Message);
+                throw new COMException(x.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (Exception Exception)
             {
@@ -449,11 +449,11 @@ namespace KNmRcuenBD
             }
             catch (CommunicationException x)
             {
-                throw new COMException(x.GetType().FullName + "  " + Message);
+                throw new COMException(x.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (TimeoutException x)
             {
-                throw new COMException(x.GetType().FullName + "  " + Message);
+                throw new COMException(x.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (Exception Exception)
             {
@@ -487,7 +487,7 @@ namespace KNmRcuenBD
             catch (TimeoutException x)
             {
                 InicializaServer();
-                throw new COMException(x.GetType().FullName + "  " + Message);
+                throw new COMException(x.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (Exception Exception)
             {
@@ -507,6 +507,6 @@ namespace KNmRcuenBD
 			}
         }
 
-        string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        string g_MensajeInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
     }
 }
