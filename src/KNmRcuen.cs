@@ -38,8 +38,7 @@ namespace KNmRcuenBD
             g_Servidor = pStServidor;
             g_Puerto = pStPuerto;
 
-            var manager = new ServiceWrapper<IDataBridgeService>(pStServidor, pStPuerto);
-            com = manager.Channel;
+            com = new ServiceWrapper<IDataBridgeService>(pStServidor, pStPuerto).Channel;
        }
 
         private void OnChannelFaulted(object sender, EventArgs e)
@@ -415,8 +414,7 @@ namespace KNmRcuenBD
             try
             {
                 object[] vDataIN = ((object[])pDataIN);
-                var vResult = com.GenerarRMT(vDataIN);
-                return vResult;
+                return com.GenerarRMT(vDataIN);
             }
             catch (FaultException Exception)
             {
