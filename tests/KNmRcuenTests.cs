@@ -3,13 +3,14 @@ using System.Runtime.InteropServices;
 using Xunit;
 namespace KNmRcuenBD.Tests
 {
-    public class KNmRcuenTests : IClassFixture<ServidorPrueba>
+    // A server for each test: Mono's net.tcp listener drops a new connection that it accepts while it closes an old one
+    public class KNmRcuenTests : IDisposable
     {
-        private readonly ServidorPrueba g_Servidor;
+        private readonly ServidorPrueba g_Servidor = new ServidorPrueba();
 
-        public KNmRcuenTests(ServidorPrueba pServidor)
+        public void Dispose()
         {
-            g_Servidor = pServidor;
+            g_Servidor.Dispose();
         }
 
         [Fact]
